@@ -8,8 +8,7 @@ public class Game2 : MonoBehaviour {
 	public AudioClip[] oneshotSounds;
 	public AudioClip[] loopSounds;
 	/// <summary>
-	/// Only Short and LoopHold are registered; for any other type GetSoundsByType throws, because a
-	/// SortedList indexer throws on a missing key.
+	/// Short and Long take oneshotSounds, LoopToggle and LoopHold take loopSounds.
 	/// </summary>
 	private SortedList<ButtonType, AudioClip[]> currentSounds = new SortedList<ButtonType, AudioClip[]>();
 	public SoundButton[] soundButtonsAll;
@@ -73,6 +72,8 @@ public class Game2 : MonoBehaviour {
 	private void InitAwake ()
 	{
 		currentSounds.Add(ButtonType.Short, oneshotSounds);
+		currentSounds.Add(ButtonType.Long, oneshotSounds);
+		currentSounds.Add(ButtonType.LoopToggle, loopSounds);
 		currentSounds.Add(ButtonType.LoopHold, loopSounds);
 	}
 	

@@ -97,7 +97,7 @@ public static class SaveWav {
 			}
 		}
 		
-		samples.RemoveRange(i, samples.Count - i);
+		samples.RemoveRange(i + 1, samples.Count - (i + 1));
 		
 		var clip = AudioClip.Create("TempClip", samples.Count, channels, hz, _3D, stream);
 		

@@ -6,7 +6,7 @@ public class Scratch : MonoBehaviour {
 	private void Start () {
 		// Scratch one-shots ignore the listener pause, so they stay audible while MovingDisc
 		// pauses the AudioListener during a touch.
-		SoundPlayer.Instance.oneShotSoundsSource.ignoreListenerPause = true;
+		SoundPlayerGame2.Instance.oneShotSoundsSource.ignoreListenerPause = true;
 		moveSpeed = 1f;
 		sign = 1;
 		lastSign = 1;
@@ -29,10 +29,10 @@ public class Scratch : MonoBehaviour {
 			if (sign == 1) {
 				if (lastSign != sign) {
 					lastSign = sign;
-					SoundPlayer.Instance.PlaySound(GameScript.Instance.scratchSounds[0]);
+					SoundPlayerGame2.Instance.PlaySound(GameScript.Instance.scratchSounds[0]);
 					delay = 0.3f;
 				} else if (lastLastSign == lastSign && sign == lastSign) {
-					SoundPlayer.Instance.PlaySound(GameScript.Instance.scratchSounds[0]);
+					SoundPlayerGame2.Instance.PlaySound(GameScript.Instance.scratchSounds[0]);
 					delay = 0.3f;
 				} else if (lastSign == sign) {
 					lastLastSign = sign;
@@ -41,10 +41,10 @@ public class Scratch : MonoBehaviour {
 			} else if (sign == -1) {
 				if (lastSign != sign) {
 					lastSign = sign;
-					SoundPlayer.Instance.PlaySound(GameScript.Instance.scratchSounds[2]);
+					SoundPlayerGame2.Instance.PlaySound(GameScript.Instance.scratchSounds[2]);
 					delay = 0.3f;
 				} else if (lastLastSign == lastSign && sign == lastSign) {
-					SoundPlayer.Instance.PlaySound(GameScript.Instance.scratchSounds[2]);
+					SoundPlayerGame2.Instance.PlaySound(GameScript.Instance.scratchSounds[2]);
 					delay = 0.3f;
 				} else if (lastSign == sign) {
 					lastLastSign = sign;
@@ -62,13 +62,13 @@ public class Scratch : MonoBehaviour {
 			if (Input.touches.Length == 1) {
 				if (touch.phase == TouchPhase.Began) {
 					isMoving = true;
+					signTouch = touch;
 					CalculateSign();
 					float dist = touch.deltaPosition.magnitude;
 					// Finger speed sets disc speed, e.g. 10 px in 0.02 s gives 500 px/s and
 					// moveSpeed 2.5.
 					spd = dist / Time.deltaTime;
 					moveSpeed = spd * 0.005f;
-					signTouch = touch;
 					AudioListener.pause = true;
 				} else if (touch.phase == TouchPhase.Moved) {
 					isMoving = false;

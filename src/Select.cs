@@ -41,9 +41,9 @@ public class Select : MonoBehaviour {
 			levelIndex--;
 		}
 		
-		// The new item is activated before the previous one is deactivated.
-		items [levelIndex].SetActive (true);
+		// Deactivate comes before activate, so with a single item that item stays active.
 		items [prevIndex].SetActive (false);
+		items [levelIndex].SetActive (true);
 	}
 	
 	public void SwitchRight ()
@@ -57,8 +57,8 @@ public class Select : MonoBehaviour {
 			levelIndex++;
 		}
 		
-		items [levelIndex].SetActive (true);
 		items [prevIndex].SetActive (false);
+		items [levelIndex].SetActive (true);
 	}
 
 	public void ShowSelect ()

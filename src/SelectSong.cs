@@ -30,25 +30,25 @@ public class SelectSong : MonoBehaviour {
 			gs.currentSong.toggleButton.sprite2D = songOn;
 			gs.songContainer.SetActive (true);
 			gs.currentDisc.sprite2D = gs.discs [songIndex];
-			SoundPlayer.Instance.PlayLoopSound (gs.sounds [songIndex], 0, string.Empty);
+			SoundPlayerGame2.Instance.PlayLoopSound (gs.sounds [songIndex], 0, string.Empty);
 		} else if (gs.currentSong == this) {
 			gs.currentSong.toggleButton.sprite2D = gs.currentSong.songOff;
 			gs.songContainer.SetActive (false);
 			gs.currentDisc.sprite2D = gs.discs [songIndex];
 			// Clearing currentSong below lets the next tap start a song again.
-			SoundPlayer.Instance.StopLoopSound (string.Empty);
+			SoundPlayerGame2.Instance.StopLoopSound (string.Empty);
 			gs.currentSong = null;
 		} else {
 			gs.currentSong.toggleButton.sprite2D = gs.currentSong.songOff;
 			gs.songContainer.SetActive (false);
 			gs.currentDisc.sprite2D = gs.discs [songIndex];
-			SoundPlayer.Instance.StopLoopSound (string.Empty);
+			SoundPlayerGame2.Instance.StopLoopSound (string.Empty);
 			// The old loop stops before this song's loop starts.
 			gs.currentSong = this;
 			gs.currentSong.toggleButton.sprite2D = songOn;
 			gs.songContainer.SetActive (true);
 			gs.currentDisc.sprite2D = gs.discs [songIndex];
-			SoundPlayer.Instance.PlayLoopSound (gs.sounds [songIndex], 0, string.Empty);
+			SoundPlayerGame2.Instance.PlayLoopSound (gs.sounds [songIndex], 0, string.Empty);
 		}
 	}
 	

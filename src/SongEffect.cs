@@ -16,11 +16,11 @@ public class SongEffect : MonoBehaviour {
 		foreach (Touch touch in Input.touches) {
 			if (touch.phase == TouchPhase.Began) {
 				isMoving = true;
+				signTouch = touch;
 				CalculateSign ();
 				float dist = touch.deltaPosition.magnitude;
 				spd = dist / Time.deltaTime;
 				moveSpeed = spd * 0.005f;
-				signTouch = touch;
 			} else if (touch.phase == TouchPhase.Moved) {
 				isMoving = true;
 				moveSpeed = 0f;
@@ -60,10 +60,10 @@ public class SongEffect : MonoBehaviour {
 		if (isMoving) {
 			// Pitch equals sign * speed * moveSpeed, e.g. sign 1, speed 1, moveSpeed 1 gives 1. A
 			// Moved touch zeroes moveSpeed and so pitch, and sign -1 gives a negative pitch.
-			SoundPlayer.Instance.loopSoundSource.pitch = (-currentSpeed) / Time.deltaTime;
+			SoundPlayerGame2.Instance.loopSoundSource.pitch = (-currentSpeed) / Time.deltaTime;
 		} else {
-			SoundPlayer.Instance.loopSoundSource.pitch = 1;
-			SoundPlayer.Instance.loopSoundSource.volume = 1;
+			SoundPlayerGame2.Instance.loopSoundSource.pitch = 1;
+			SoundPlayerGame2.Instance.loopSoundSource.volume = 1;
 		}
 	}
 	

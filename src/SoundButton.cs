@@ -27,8 +27,7 @@ public class SoundButton : MonoBehaviour {
 	private void Start () {
 		SG = Game2.Instance;
 		aScript = SoundPlayerGame2.Instance;
-		// value indexes the array for this type; only Short and LoopHold have arrays, so other
-		// types fail here.
+		// value indexes the array for this type.
 		soundsList = SG.GetSoundsByType (type);
 		currentClip = (AudioClip)soundsList [(int)value];
 		curSprite = GetComponent<UI2DSprite> ();
@@ -70,10 +69,10 @@ public class SoundButton : MonoBehaviour {
 				aScript.PlaySound (currentClip);
 			}
 			else if (type == ButtonType.LoopToggle) {
-				// Only one toggle loop plays at a time: every button with a running loop is
-				// stopped first, which also clears its playLoopFlag.
-				SG.StopAllSounds ();
 				if (!playLoopFlag) {
+					// Only one toggle loop plays at a time: every button with a running loop is
+					// stopped before this one starts.
+					SG.StopAllSounds ();
 					aScript.PlayLoopSound (currentClip, 0f, loopPostfix);
 					playLoopFlag = true;
 					
