@@ -148,8 +148,11 @@ public static class Program
 
 	static Sprite Sprite (string name) => new Sprite { name = name };
 
-	static AudioClip[] Clips (params string[] names) =>
-		Array.ConvertAll (names, n => (AudioClip)Array.Find (Resources.LoadAll ("Sounds"), clip => clip.name == n));
+	static AudioClip[] Clips (params string[] names)
+	{
+		var all = Resources.LoadAll ("Sounds");
+		return Array.ConvertAll (names, n => (AudioClip)Array.Find (all, clip => clip.name == n));
+	}
 
 	static float Number (string word) => float.Parse (word, CultureInfo.InvariantCulture);
 }
