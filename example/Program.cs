@@ -23,7 +23,7 @@ public static class Program
 	}
 
 	/// <summary>
-	/// OBJECT MESSAGE [VALUE], touch PHASE X Y DX DY, touch (lifts the finger), or frame [N].
+	/// OBJECT MESSAGE [VALUE], touch PHASE X Y DX DY, touch (lifts the finger: Ended for the next frame), or frame [N].
 	/// </summary>
 	public static void Command (string line)
 	{
@@ -34,7 +34,7 @@ public static class Program
 			for (int i = 0; i < frames; i++) Engine.Frame (0.02f);
 			if (scratchScreen) Console.WriteLine ("Disc: angle " + GameScript.Instance.currentDisc.transform.eulerAngles.z);
 		} else if (words[0] == "touch") {
-			Input.touches = words.Length == 1 ? new Touch[0] : new[] { new Touch {
+			Input.touches = words.Length == 1 ? Array.ConvertAll (Input.touches, t => new Touch { phase = TouchPhase.Ended, position = t.position }) : new[] { new Touch {
 				phase = Enum.Parse<TouchPhase> (words[1], true),
 				position = new Vector2 (Number (words[2]), Number (words[3])),
 				deltaPosition = new Vector2 (Number (words[4]), Number (words[5])) } };

@@ -141,7 +141,15 @@ public class Game2 : MonoBehaviour {
 	
 	public void StopRecord ()
 	{
+		// The take keeps only the samples recorded before the stop, not the whole 90 s clip.
+		int recorded = Microphone.GetPosition (null);
 		Microphone.End (null);
+		if (recorded > 0) {
+			var samples = new float[recorded * recordAudioClip.channels];
+			recordAudioClip.GetData (samples, 0);
+			recordAudioClip = AudioClip.Create (recordAudioClip.name, recorded, recordAudioClip.channels, recordAudioClip.frequency, false, false);
+			recordAudioClip.SetData (samples, 0);
+		}
 		startRecordButton.gameObject.SetActive (true);
 		stopRecordButton.gameObject.SetActive (false);
 		ActiveButtons (true);

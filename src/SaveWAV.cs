@@ -10,8 +10,8 @@ public static class SaveWav {
 	public static bool Save (string filenamePrefix, AudioClip clip)
 	{
 
-		// Name is prefix_MM-dd-yy_hh-mm-ss.wav; hh is the 12-hour clock.
-		var filename = filenamePrefix + "_" + DateTime.Now.ToString ("MM-dd-yy_hh-mm-ss") + ".wav";
+		// Name is prefix_MM-dd-yy_HH-mm-ss.wav; HH is the 24-hour clock.
+		var filename = filenamePrefix + "_" + DateTime.Now.ToString ("MM-dd-yy_HH-mm-ss") + ".wav";
 		var filepath = Path.Combine (Application.persistentDataPath, filename);
 		Directory.CreateDirectory (Path.GetDirectoryName (filepath));
 		// CreateEmpty reserves 44 zero bytes first, the samples follow, then WriteHeader seeks

@@ -75,7 +75,7 @@ public class Scratch : MonoBehaviour {
 					sign = 0;
 					moveSpeed = 0f;
 					AudioListener.pause = true;
-				} else if (touch.phase == TouchPhase.Stationary) {
+				} else if (touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
 					isMoving = false;
 					moveSpeed = 1f;
 					sign = 1;

@@ -24,7 +24,7 @@ public class SongEffect : MonoBehaviour {
 			} else if (touch.phase == TouchPhase.Moved) {
 				isMoving = true;
 				moveSpeed = 0f;
-			} else if (touch.phase == TouchPhase.Stationary) {
+			} else if (touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
 				isMoving = false;
 				moveSpeed = 1f;
 				sign = 1;

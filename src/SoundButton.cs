@@ -160,7 +160,9 @@ public class SoundButton : MonoBehaviour {
 			aScript.StopLoopSound (loopPostfix);
 			playLoopFlag = false;
 			
-			if (curSprite) {
+			if ( (bool)GetComponent<Renderer>() ) {
+				GetComponent<Renderer>().material = defaultMaterial;
+			} else if (curSprite) {
 				if (activeSprite) {
 					curSprite.sprite2D = defaultSprite;
 				} else {

@@ -110,7 +110,7 @@ public class MixerTests
 		Environment.SetEnvironmentVariable ("MICROPHONE_INPUT", input);
 		OpenMixer ();
 		Assert.Equal ("Microphone: starts\niPhoneSpeaker: sound goes to the loudspeaker\nRecordButton: hidden\nStopRecordButton: shown\n", Say ("Game2 StartRecord"));
-		Assert.Equal ("Microphone: ends\nRecordButton: shown\nStopRecordButton: hidden\nPlayButton: enabled\nStopPlayButton: enabled\nSaveButton: enabled\n", Say ("Game2 StopRecord"));
+		Assert.Equal ("Microphone: ends\nRecordButton: shown\nStopRecordButton: hidden\nPlayButton: enabled\nStopPlayButton: enabled\nSaveButton: enabled\n", Say ("frame", "Game2 StopRecord"));
 		Assert.Equal ("Game2: plays Microphone\nPlayButton: hidden\nStopPlayButton: shown\n", Say ("Game2 PlayRecordedClip"));
 		Assert.Equal ("Game2: paused\nPlayButton: shown\nStopPlayButton: hidden\n", Say ("Game2 StopPlayRecordedClip"));
 		Assert.StartsWith ("Game2: plays Microphone\n", Say ("Game2 PlayRecordedClip"));
@@ -125,7 +125,7 @@ public class MixerTests
 		Assert.Equal (bytes.Length - 8, BitConverter.ToInt32 (bytes, 4));
 		Assert.Equal (new[] { 1, 1, 44100, 88200, 2, 16 }, new[] { BitConverter.ToInt16 (bytes, 20), BitConverter.ToInt16 (bytes, 22),
 			BitConverter.ToInt32 (bytes, 24), BitConverter.ToInt32 (bytes, 28), BitConverter.ToInt16 (bytes, 32), BitConverter.ToInt16 (bytes, 34) });
-		Assert.Equal (90 * 44100 * 2, BitConverter.ToInt32 (bytes, 40));
+		Assert.Equal (882 * 2, BitConverter.ToInt32 (bytes, 40));
 		Assert.Equal (new short[] { 16383, -8191, 0 }, new[] { BitConverter.ToInt16 (bytes, 44), BitConverter.ToInt16 (bytes, 46), BitConverter.ToInt16 (bytes, 48) });
 	}
 
@@ -152,5 +152,6 @@ public class MixerTests
 		var samples = new float[trimmed.samples];
 		trimmed.GetData (samples, 0);
 		Assert.Equal (new[] { 0.5f, 0f, -0.7f }, samples);
+		Assert.Equal (0, SaveWav.TrimSilence (AudioClip.Create ("Quiet", 3, 1, 44100, false, false), 0.1f).samples);
 	}
 }

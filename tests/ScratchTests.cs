@@ -44,6 +44,9 @@ public class ScratchTests
 		Say ("touch stationary 1000 300 0 0");
 		Assert.Equal (-3.6f, Turn ("frame"), 3);
 		Assert.False (AudioListener.pause);
+		Say ("touch moved 1000 300 0 10", "frame", "touch");
+		Assert.Equal (-3.6f, Turn ("frame"), 3);
+		Assert.False (AudioListener.pause);
 	}
 
 	[Fact]
@@ -55,5 +58,7 @@ public class ScratchTests
 		Assert.StartsWith ("SoundPlayer: pitch 2.5\n", Say ("touch began 1000 300 0 -10", "frame"));
 		Assert.StartsWith ("SoundPlayer: pitch 0\n", Say ("touch moved 1000 300 0 -10", "frame"));
 		Assert.StartsWith ("SoundPlayer: pitch 1\nSoundPlayer: volume 1\n", Say ("touch stationary 300 300 0 0", "frame"));
+		Say ("touch moved 1000 300 0 -10", "frame", "touch");
+		Assert.StartsWith ("SoundPlayer: pitch 1\n", Say ("frame"));
 	}
 }

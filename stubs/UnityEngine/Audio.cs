@@ -106,10 +106,14 @@ namespace UnityEngine
 
 	public static class Microphone
 	{
+		static AudioClip recording;
+		static float startTime;
+
 		public static AudioClip Start (string deviceName, bool loop, int lengthSec, int frequency)
 		{
 			Debug.Log ("Microphone: starts");
-			var clip = AudioClip.Create ("Microphone", lengthSec * frequency, 1, frequency, false, false);
+			var clip = recording = AudioClip.Create ("Microphone", lengthSec * frequency, 1, frequency, false, false);
+			startTime = Engine.time;
 			var input = Environment.GetEnvironmentVariable ("MICROPHONE_INPUT");
 			if (!string.IsNullOrEmpty (input)) {
 				var heard = AudioClip.FromWav (input);
@@ -119,6 +123,10 @@ namespace UnityEngine
 			}
 			return clip;
 		}
+
+		// The samples recorded so far: the frames' time since Start, up to the clip's end.
+		public static int GetPosition (string deviceName) =>
+			Math.Min ((int)Math.Round ((Engine.time - startTime) * recording.frequency), recording.samples);
 
 		public static void End (string deviceName) => Debug.Log ("Microphone: ends");
 	}

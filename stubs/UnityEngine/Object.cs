@@ -165,12 +165,14 @@ namespace UnityEngine
 		}
 
 		// One frame: the new scripts' Awake and Start, then Update, then the destroys that are due.
+		// A touch that ended is seen by this one frame only.
 		public static void Frame (float deltaTime)
 		{
 			Time.deltaTime = deltaTime;
 			time += deltaTime;
 			foreach (var b in StartScripts ())
 				if (b && b.gameObject.activeInHierarchy && b.started) Call (b, "Update");
+			Input.touches = Array.FindAll (Input.touches, t => t.phase < TouchPhase.Ended);
 			foreach (var p in pending.FindAll (p => p.at <= time)) {
 				pending.Remove (p);
 				p.obj.Kill ();
