@@ -84,9 +84,9 @@ public class Game2 : MonoBehaviour {
 	
 	public void StopAllSounds ()
 	{
-		foreach (SoundButton go in soundButtonsAll) {
-			if (go.playLoopFlag) {
-				go.StopLoopSound ();
+		foreach (SoundButton button in soundButtonsAll) {
+			if (button.playLoopFlag) {
+				button.StopLoopSound ();
 			}
 		}
 	}
@@ -96,9 +96,9 @@ public class Game2 : MonoBehaviour {
 		// Cells are 30 units larger than a button, e.g. a 200-wide button gives 230-wide cells.
 		grid.cellWidth = setGrid.width + 30;
 		grid.cellHeight = setGrid.height + 30;
-		foreach (UIWidget go in gridButtons) {
-			go.width = setGrid.width;
-			go.height = setGrid.height;
+		foreach (UIWidget button in gridButtons) {
+			button.width = setGrid.width;
+			button.height = setGrid.height;
 		}
 		
 		grid.repositionNow = true;

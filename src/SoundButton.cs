@@ -20,20 +20,20 @@ public class SoundButton : MonoBehaviour {
 	private Color startColor;
 	private UI2DSprite curSprite;
 	private string loopPostfix;
-	private Game2 SG;
-	private SoundPlayerGame2 aScript;
+	private Game2 game;
+	private SoundPlayerGame2 soundPlayer;
 	private bool clicked;
 	
 	private void Start () {
-		SG = Game2.Instance;
-		aScript = SoundPlayerGame2.Instance;
+		game = Game2.Instance;
+		soundPlayer = SoundPlayerGame2.Instance;
 		// value indexes the array for this type.
-		soundsList = SG.GetSoundsByType (type);
-		currentClip = (AudioClip)soundsList [(int)value];
+		soundsList = game.GetSoundsByType (type);
+		currentClip = soundsList [(int)value];
 		curSprite = GetComponent<UI2DSprite> ();
 		// A Renderer gets a material swap; otherwise a UI2DSprite swaps to activeSprite when one
 		// is set, or is tinted white and restored to startColor.
-		if ( (bool)GetComponent<Renderer>() ) {
+		if (GetComponent<Renderer>()) {
 			if (!defaultMaterial) {
 				defaultMaterial = GetComponent<Renderer>().material;
 			}
@@ -66,17 +66,17 @@ public class SoundButton : MonoBehaviour {
 			clicked = true;
 			
 			if (type == ButtonType.Short || type == ButtonType.Long) {
-				aScript.PlaySound (currentClip);
+				soundPlayer.PlaySound (currentClip);
 			}
 			else if (type == ButtonType.LoopToggle) {
 				if (!playLoopFlag) {
 					// Only one toggle loop plays at a time: every button with a running loop is
 					// stopped before this one starts.
-					SG.StopAllSounds ();
-					aScript.PlayLoopSound (currentClip, 0f, loopPostfix);
+					game.StopAllSounds ();
+					soundPlayer.PlayLoopSound (currentClip, 0f, loopPostfix);
 					playLoopFlag = true;
 					
-					if ( (bool)GetComponent<Renderer>() ) {
+					if (GetComponent<Renderer>()) {
 						GetComponent<Renderer>().material = activeMaterial;
 					} else if (curSprite) {
 						if (activeSprite) {
@@ -87,10 +87,10 @@ public class SoundButton : MonoBehaviour {
 					}
 				
 				} else if (playLoopFlag) {
-				aScript.StopLoopSound (loopPostfix);
+				soundPlayer.StopLoopSound (loopPostfix);
 					playLoopFlag = false;
 				
-					if ( (bool)GetComponent<Renderer>() ) {
+					if (GetComponent<Renderer>()) {
 						GetComponent<Renderer>().material = defaultMaterial;
 					} else if (curSprite) {
 						if (activeSprite) {
@@ -111,10 +111,10 @@ public class SoundButton : MonoBehaviour {
 			// playLoopFlag keeps a repeated press from adding a second loop object under the same
 			// key.
 			if (isPress && !playLoopFlag) {
-				aScript.PlayLoopSound (currentClip, 0f, loopPostfix);
+				soundPlayer.PlayLoopSound (currentClip, 0f, loopPostfix);
 				playLoopFlag = true;
 			} else if (!isPress && playLoopFlag) {
-				aScript.StopLoopSound (loopPostfix);
+				soundPlayer.StopLoopSound (loopPostfix);
 				playLoopFlag = false;
 			}
 		}
@@ -125,7 +125,7 @@ public class SoundButton : MonoBehaviour {
 			if (isPress && !activeButton) {
 				activeButton = true;
 				
-				if ( (bool)GetComponent<Renderer>() ) {
+				if (GetComponent<Renderer>()) {
 					GetComponent<Renderer>().material = activeMaterial;
 				} else if (curSprite) {
 					if (activeSprite) {
@@ -138,7 +138,7 @@ public class SoundButton : MonoBehaviour {
 			} else if (!isPress && activeButton) {
 				activeButton = false;
 				
-				if ( (bool)GetComponent<Renderer>() ) {
+				if (GetComponent<Renderer>()) {
 					GetComponent<Renderer>().material = defaultMaterial;
 				} else if (curSprite) {
 					if (activeSprite) {
@@ -157,10 +157,10 @@ public class SoundButton : MonoBehaviour {
 	public void StopLoopSound ()
 	{
 		if (playLoopFlag) {
-			aScript.StopLoopSound (loopPostfix);
+			soundPlayer.StopLoopSound (loopPostfix);
 			playLoopFlag = false;
 			
-			if ( (bool)GetComponent<Renderer>() ) {
+			if (GetComponent<Renderer>()) {
 				GetComponent<Renderer>().material = defaultMaterial;
 			} else if (curSprite) {
 				if (activeSprite) {

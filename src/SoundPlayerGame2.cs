@@ -139,7 +139,7 @@ public class SoundPlayerGame2 : MonoBehaviour
             loopSoundSource.clip = null;
             StopDelayedSound();
         } else if ( loopObjectsList.ContainsKey(postfix) ) {
-            Destroy(loopObjectsList[postfix].gameObject);
+            Destroy(loopObjectsList[postfix]);
             loopObjectsList.Remove(postfix);
         }
     }
@@ -171,9 +171,9 @@ public class SoundPlayerGame2 : MonoBehaviour
         // later start at the AudioSource default of 1.
         loopSoundSource.volume = value;
         if (loopObjectsList.Count > 0) {
-            foreach (var value2 in loopObjectsList.Values)
+            foreach (var loopObject in loopObjectsList.Values)
             {
-                value2.GetComponent<AudioSource>().volume = value;
+                loopObject.GetComponent<AudioSource>().volume = value;
             }
         }
     }

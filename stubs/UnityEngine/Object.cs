@@ -52,7 +52,6 @@ namespace UnityEngine
 		internal List<Component> components = new List<Component> ();
 		internal bool active = true;
 		public Transform transform { get; }
-		public GameObject gameObject => this;
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
