@@ -22,12 +22,12 @@ public static class SaveWav {
 		}
 		
 		// The file is then moved from persistentDataPath into /sdcard/music/<prefix>/.
-		string destinationDir = "/sdcard/music/" + filenamePrefix + "/" + filename;
-		Directory.CreateDirectory ( Path.GetDirectoryName (destinationDir) );
+		string destinationPath = "/sdcard/music/" + filenamePrefix + "/" + filename;
+		Directory.CreateDirectory ( Path.GetDirectoryName (destinationPath) );
 		if (File.Exists (filepath))
-			File.Move (filepath, destinationDir);			
+			File.Move (filepath, destinationPath);			
 		
-		Game2.Instance.MakeToast ("Save sound clip at " + destinationDir);
+		Game2.Instance.MakeToast ("Save sound clip at " + destinationPath);
 		
 		return true;
 	}
@@ -53,8 +53,7 @@ public static class SaveWav {
 		for (int i = 0; i<samples.Length; i++) {
 			// Maps -1..1 to 16-bit PCM, e.g. 0.5 becomes 16383 and -1 becomes -32767.
 			intData[i] = (short)(samples[i] * rescaleFactor);
-			Byte[] byteArr = new Byte[2];
-			byteArr = BitConverter.GetBytes(intData[i]);
+			Byte[] byteArr = BitConverter.GetBytes(intData[i]);
 			byteArr.CopyTo(bytesData, i * 2);
 		}
 		
