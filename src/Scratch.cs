@@ -121,5 +121,5 @@ public class Scratch : MonoBehaviour {
 	public bool isMoving;
 	public Touch signTouch;
 	private string direction;
-	private string lastDireciton;
+	private string lastDirection;
 }
